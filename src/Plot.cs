@@ -1,0 +1,50 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using UnityEngine.Events;
+
+public class Plot : MonoBehaviour
+{
+
+    public Transform unlockContent;
+    public Transform lockContent;
+    private VerticalLayoutGroup unlockGroup;
+    private VerticalLayoutGroup lockGroup;
+    private int level;
+    private int num;
+    // Use this for initialization
+    void Awake()
+    {
+        unlockGroup = unlockContent.GetComponent<VerticalLayoutGroup>();
+        lockGroup = lockContent.GetComponent<VerticalLayoutGroup>();
+        level = PlayerManager._PlayerData.level;
+        // One story panel unlocks every 5 levels, so level 12 gives 2. Above 4 unlocked panels, no
+        // locked panels show.
+        num = level / 5;
+        if (num > 20)
+        {
+            num = 20;
+        }
+        for (int i = 0; i < num; i++)
+        {
+            // Child 0 is skipped, so unlockContent needs num + 1 children.
+            unlockContent.GetChild(i + 1).gameObject.SetActive(true);
+        }
+        for (int i = 0; i < 4 - num; i++)
+        {
+            lockContent.GetChild(i).gameObject.SetActive(true);
+        }
+    }
+
+    void showLock()
+    {
+        for (int i = 0; i < 4 - num; i++)
+        {
+            GameObject go = (GameObject)Instantiate(Resources.Load<GameObject>("Guide/cartoonLock"));
+            go.transform.parent = lockContent;
+            go.transform.localPosition = Vector3.zero;
+        }
+        unlockContent.gameObject.SetActive(true);
+        lockContent.gameObject.SetActive(true);
+    }
+}
