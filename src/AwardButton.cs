@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class AwardButton : MonoBehaviour
+{
+    public void setBeTrample()
+    {
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class BigDemon : MonsterBase
+{
+    public bool isCreate;
+}

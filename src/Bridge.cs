@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Bridge : MonoBehaviour
+{
+    public bool is_stand;
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class CameraManager : MonoBehaviour
+{
+    public static CameraManager Instance;
+    public Transform MainCamera;
+
+    public void Observe(Transform target)
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ChristmasTree : MonoBehaviour
+{
+    public void beAttacked()
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class KeyButton : MonoBehaviour
+{
+    public GameObject door;
+
+    public void OpenDoor()
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class Leaf : MonoBehaviour
+{
+    public void ScaleAni()
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class Map : MonoBehaviour
+{
+    public void SaveMap()
+    {
+    }
+}

@@ -1,0 +1,5 @@
+public enum Mover
+{
+    SANTACLAUS,
+    ELK,
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class Observe : MonoBehaviour
+{
+    public Transform target;
+
+    public void Move()
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class PineTree : MonoBehaviour
+{
+    public void beAttacked()
+    {
+    }
+}

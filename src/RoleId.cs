@@ -1,0 +1,5 @@
+public enum RoleId
+{
+    SANTACLAUS,
+    ELK,
+}

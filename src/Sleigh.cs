@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class Sleigh : MonoBehaviour
+{
+    public void setBeTrample()
+    {
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Star : MonoBehaviour
+{
+    public int type = 1;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class TurnSpikeTrigger : MonoBehaviour
+{
+    public void move()
+    {
+    }
+}

@@ -1,0 +1,14 @@
+public enum UiId
+{
+    SetUI,
+    TaskUI,
+    SelectLevelUI,
+    WinSettlementUI,
+    StartUI,
+    NormalLoseUI,
+    UpLevelUI,
+    GiftUI,
+    NoticeUI,
+    PauseUI,
+    NormalWinUI,
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class WhiteBearCol : MonoBehaviour
+{
+    public bool isOnGround;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class WoodenPole : MonoBehaviour
+{
+    public void setRotate()
+    {
+    }
+}

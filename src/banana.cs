@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class banana : MonoBehaviour
+{
+    public void Slide()
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class door : MonoBehaviour
+{
+    public void Open()
+    {
+    }
+}

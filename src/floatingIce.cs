@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class floatingIce : MonoBehaviour
+{
+    public void ScaleAni()
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class giantBricks : MonoBehaviour
+{
+    public void setBeTrample()
+    {
+    }
+}
