@@ -346,6 +346,11 @@ namespace UnityEngine
                     foreach (var x in l) list.Add(CopyValue(x, map));
                     return list;
                 case Events.UnityEventBase e: return e.CloneFor(map);
+                // A [Serializable] class of the project's own: a copy of its own, as Unity's serializer makes.
+                case object s when (s.GetType().Attributes & TypeAttributes.Serializable) != 0 && s.GetType().IsClass && s.GetType().Assembly != typeof(object).Assembly:
+                    var copy = Activator.CreateInstance(s.GetType(), true);
+                    CopyFields(s, copy, map);
+                    return copy;
                 default: return v;
             }
         }
