@@ -76,8 +76,9 @@ namespace UnityEngine
         public float volume = 1;
         [NonSerialized] bool playing;
         public bool isPlaying => playing;
-        public void Play() => playing = clip != null;
+        // Nothing is heard: an unmuted sound is logged as "Sound: <clip>".
+        public void Play() { playing = clip != null; PlayOneShot(clip); }
         public void Stop() => playing = false;
-        public void PlayOneShot(AudioClip clip) { }
+        public void PlayOneShot(AudioClip clip) { if (clip != null && !mute) Debug.Log("Sound: " + clip.name); }
     }
 }
