@@ -4,7 +4,7 @@ using UnityEngine.Events;
 
 namespace UnityEngine.UI
 {
-    public class Graphic : Behaviour
+    public class Graphic : MonoBehaviour
     {
         public Color color = Color.white;
         Material m_material;
@@ -16,7 +16,7 @@ namespace UnityEngine.UI
     public class Text : Graphic { public string text = ""; }
     public class RawImage : Graphic { public Rect uvRect = new Rect(0, 0, 1, 1); }
 
-    public class Selectable : Behaviour { public bool interactable = true; }
+    public class Selectable : MonoBehaviour { public bool interactable = true; }
 
     public class Button : Selectable
     {
