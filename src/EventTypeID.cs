@@ -1,0 +1,14 @@
+public enum EventTypeID
+{
+    RefreshGold,
+    RefreshLife,
+    PlayFireworks,
+    CostEnergy,
+    TouchScreen,
+    DoSleep,
+    DoWakeUp,
+    CloseInvincibleEnergy,
+    GuideFinish,
+    ShowPauseUI,
+    RefreshLevelUpItems,
+}
