@@ -6,5 +6,7 @@ public class Observe : MonoBehaviour
 
     public void Move()
     {
+        // The camera shows the target and gives the clicks back when done.
+        CameraManager.Instance.Observe(target);
     }
 }
