@@ -3,16 +3,10 @@ using UnityEngine;
 public class KeyButton : MonoBehaviour
 {
     public GameObject door;
-    private bool isOpen;
 
     public void OpenDoor()
     {
-        // Called on every trigger step while the pivot stands here; the door opens once.
-        if (isOpen)
-        {
-            return;
-        }
-        isOpen = true;
+        // Called on every trigger step while the pivot stands here; the door itself opens once.
         door.GetComponent<door>().Open();
     }
 }

@@ -13,7 +13,7 @@ public class giantBricks : MonoBehaviour
             return;
         }
         isTrample = true;
-        transform.DOLocalMoveY(transform.localPosition.y - 0.2f, 0.3f);
+        transform.DOLocalMoveY(transform.localPosition.y - 0.1f, 0.3f);
         Common.AddPlayerData(Common.GameType.TreadBrick);
     }
 }
