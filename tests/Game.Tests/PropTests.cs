@@ -169,6 +169,43 @@ public class PropTests
     }
 
     [Fact]
+    public void ObservePansToTargetAndBack()
+    {
+        TestWorld.Reset();
+        Start();
+        var cam = Camera.main.transform;
+        var c = cam.position;
+        var from = Pivot;
+        var target = Land(Add("Observe")).transform.Find("target").position;
+        var m = rc.mover;
+        Host.Run(1f);
+        Assert.Equal(c + target - from, cam.position);
+        Tap();
+        Assert.Equal(m, rc.mover);
+        Host.Run(1.1f);
+        Assert.Equal(c, cam.position);
+        Assert.True(rc.isCanClick);
+    }
+
+    [Fact]
+    public void IceBarrierOpensShop()
+    {
+        TestWorld.Reset();
+        Start();
+        var ice = Add("IceBarrier").transform;
+        Host.Step();
+        Land(ice.gameObject);
+        var m = rc.mover;
+        Assert.Equal("touch", Anim(ice));
+        Tap();
+        Assert.Equal(m, rc.mover);
+        Host.Run(1f);
+        Assert.True(GameObject.Find("UIRoot/upLevelUI").activeSelf);
+        Assert.Equal("animation", Anim(ice));
+        Assert.True(rc.isCanClick);
+    }
+
+    [Fact]
     public void TreesShakeAndChristmasTreeIsFound()
     {
         TestWorld.Reset();
