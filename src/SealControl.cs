@@ -44,9 +44,8 @@ public class SealControl : MonsterBase
     }
 
     /// <summary>
-    /// The hole nearest the player within 100 units picks a table. num is 1 to 90, so the three
-    /// bands are 1–10, 11–50 and 51–90, i.e. 10/90, 40/90 and 40/90. When no case matches, outId
-    /// keeps its previous value, which starts at 0.
+    /// The hole nearest the player within 100 units picks a table, case 1 to 3 for index 0 to 2.
+    /// num is 1 to 90, so the three bands are 1–10, 11–50 and 51–90, i.e. 10/90, 40/90 and 40/90.
     /// </summary>
     public void SealOut()
     {
@@ -64,7 +63,7 @@ public class SealControl : MonsterBase
                 socketId = i;
             }
         }
-        switch (socketId)
+        switch (socketId + 1)
         {
             case 1:
                 if (num <= 10)
@@ -112,7 +111,7 @@ public class SealControl : MonsterBase
         for (int i = 0; i < sealObjs.Length; i++)
         {
             sealObjs[i].transform.tag = "Untagged";
-            sealObjs[outId].layer = 0;
+            sealObjs[i].layer = 0;
         }
         // Only the chosen seal gets the monster tag and layer 8.
         sealObjs[outId].transform.tag = "monster";
