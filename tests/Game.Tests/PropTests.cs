@@ -11,6 +11,7 @@ public class PropTests
     static GameObject Add(string prop) => TestScenes.Add("prop/" + prop, GameObject.Find("Terrain").transform);
     static string Anim(Transform t) => t.GetComponent<SkeletonAnimation>().AnimationState.GetCurrent(0).Animation.Name;
     static Vector3 Pivot => (rc.mover == Mover.ELK ? rc.SantaClaus : rc.elk).transform.position;
+    static Vector3 Swinger => (rc.mover == Mover.ELK ? rc.elk : rc.SantaClaus).transform.position;
 
     static List<string> Start(params string[] extra)
     {
@@ -24,7 +25,7 @@ public class PropTests
     // The prop goes under the swinger's tread, then a tap lands the swinger on it.
     static GameObject Land(GameObject p, float dx = 0)
     {
-        var t = (rc.mover == Mover.ELK ? rc.elk : rc.SantaClaus).transform.position;
+        var t = Swinger;
         p.transform.position = new Vector3(t.x + dx, p.transform.position.y, t.z);
         Tap();
         return p;
@@ -139,7 +140,7 @@ public class PropTests
         int n = Drops(2);
         Assert.InRange(n, 2, 7);
         var ball = Add("starBall");
-        var from = (rc.mover == Mover.ELK ? rc.elk : rc.SantaClaus).transform.position;
+        var from = Swinger;
         var mid = Hit(ball);
         var away = mid - from;
         away.y = 0;
