@@ -6,5 +6,7 @@ public class KeyButton : MonoBehaviour
 
     public void OpenDoor()
     {
+        // Called on every trigger step while the pivot stands here; the door itself opens once.
+        door.GetComponent<door>().Open();
     }
 }
