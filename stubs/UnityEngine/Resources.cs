@@ -56,7 +56,7 @@ namespace UnityEngine
             var ctx = new Prefab { path = path };
             if (e.TryGetProperty("type", out var tn))
             {
-                var t = FindType(tn.GetString(), typeof(ScriptableObject));
+                var t = FindType(tn.GetString(), typeof(Object));
                 if (t == null) { Debug.LogError("Resources " + path + ": unknown asset type " + tn.GetString()); return null; }
                 var asset = (Object)Activator.CreateInstance(t, true);
                 ctx.Set(asset, e);

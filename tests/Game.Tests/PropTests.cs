@@ -158,11 +158,11 @@ public class PropTests
     {
         TestWorld.Reset();
         Start();
-        rc.UiGrayMat = new Material();
         var key = Land(Add("KeyButton"));
         var door = key.transform.Find("door");
         float x = door.position.x;
         Host.Run(0.1f);
+        Assert.Equal(0.5f, rc.UiGrayMat.color.r);
         Assert.Same(rc.UiGrayMat, key.GetComponent<SpriteRenderer>().sharedMaterial);
         Assert.Same(rc.UiGrayMat, key.transform.GetChild(0).GetComponent<SpriteRenderer>().sharedMaterial);
         Host.Run(4f);
