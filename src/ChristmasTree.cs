@@ -1,25 +1,13 @@
-using UnityEngine;
-using Spine.Unity;
-
-public class ChristmasTree : MonoBehaviour
+/// <summary>
+/// A pine tree that is found the first time it is hit: the find is counted and the gift panel opens.
+/// </summary>
+public class ChristmasTree : PineTree
 {
-    private SkeletonAnimation Ani;
     private bool isFound;
 
-    private void Start()
+    public override void beAttacked()
     {
-        Ani = transform.GetComponent<SkeletonAnimation>();
-        Ani.AnimationState.SetAnimation(0, "animation", true);
-    }
-
-    public void beAttacked()
-    {
-        // "touch" once, then the idle loop again.
-        Ani.AnimationState.SetAnimation(0, "touch", false).Complete += (entry) =>
-        {
-            Ani.AnimationState.SetAnimation(0, "animation", true);
-        };
-        // The first hit finds the tree and opens the gift panel.
+        base.beAttacked();
         if (isFound)
         {
             return;

@@ -11,7 +11,7 @@ public class PineTree : MonoBehaviour
         Ani.AnimationState.SetAnimation(0, "animation", true);
     }
 
-    public void beAttacked()
+    public virtual void beAttacked()
     {
         // "touch" once, then the idle loop again.
         Ani.AnimationState.SetAnimation(0, "touch", false).Complete += (entry) =>
