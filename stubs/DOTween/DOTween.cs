@@ -3,13 +3,12 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 
 namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease { Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic, InCirc, OutCirc, InOutCirc, InBack, OutBack, InBounce, OutBounce }
+    public enum Ease { InQuad, OutQuad, InCirc }
 
     public abstract class Tween
     {
@@ -55,36 +54,13 @@ namespace DG.Tweening
 
         internal static float Evaluate(Ease e, float p)
         {
-            const float c1 = 1.70158f, c3 = c1 + 1;
             switch (e)
             {
-                case Ease.InSine: return 1 - MathF.Cos(p * MathF.PI / 2);
-                case Ease.OutSine: return MathF.Sin(p * MathF.PI / 2);
-                case Ease.InOutSine: return (1 - MathF.Cos(p * MathF.PI)) / 2;
                 case Ease.InQuad: return p * p;
                 case Ease.OutQuad: return 1 - (1 - p) * (1 - p);
-                case Ease.InOutQuad: return p < 0.5f ? 2 * p * p : 1 - 2 * (1 - p) * (1 - p);
-                case Ease.InCubic: return p * p * p;
-                case Ease.OutCubic: return 1 - MathF.Pow(1 - p, 3);
-                case Ease.InOutCubic: return p < 0.5f ? 4 * p * p * p : 1 - 4 * MathF.Pow(1 - p, 3);
                 case Ease.InCirc: return 1 - MathF.Sqrt(1 - p * p);
-                case Ease.OutCirc: return MathF.Sqrt(1 - (p - 1) * (p - 1));
-                case Ease.InOutCirc: return p < 0.5f ? (1 - MathF.Sqrt(1 - 4 * p * p)) / 2 : (1 + MathF.Sqrt(1 - 4 * (1 - p) * (1 - p))) / 2;
-                case Ease.InBack: return c3 * p * p * p - c1 * p * p;
-                case Ease.OutBack: return 1 + c3 * MathF.Pow(p - 1, 3) + c1 * (p - 1) * (p - 1);
-                case Ease.InBounce: return 1 - Bounce(1 - p);
-                case Ease.OutBounce: return Bounce(p);
                 default: return p;
             }
-        }
-
-        static float Bounce(float p)
-        {
-            const float n = 7.5625f, d = 2.75f;
-            if (p < 1 / d) return n * p * p;
-            if (p < 2 / d) return n * (p -= 1.5f / d) * p + 0.75f;
-            if (p < 2.5f / d) return n * (p -= 2.25f / d) * p + 0.9375f;
-            return n * (p -= 2.625f / d) * p + 0.984375f;
         }
     }
 
@@ -170,15 +146,7 @@ namespace DG.Tweening
         public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
         public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
-        public static T SetLoops<T>(this T t, int loops) where T : Tween { t.loops = loops; return t; }
-        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.unscaled = isIndependentUpdate; return t; }
         public static T Play<T>(this T t) where T : Tween { t.playing = true; return t; }
-        public static T Pause<T>(this T t) where T : Tween { t.playing = false; return t; }
-        public static void Kill(this Tween t, bool complete = false)
-        {
-            if (complete && !t.killed) { t.loops = t.loopsDone + 1; t.Step(float.PositiveInfinity); }
-            t.killed = true;
-        }
     }
 
     public static class ShortcutExtensions
@@ -190,26 +158,17 @@ namespace DG.Tweening
             => Tweener.To(t, () => t.position, v => t.position = v, end, duration, L);
         public static Tweener DOMoveX(this Transform t, float end, float duration)
             => Tweener.To(t, () => t.position.x, x => t.position = new Vector3(x, t.position.y, t.position.z), end, duration, F);
-        public static Tweener DOLocalMove(this Transform t, Vector3 end, float duration)
-            => Tweener.To(t, () => t.localPosition, v => t.localPosition = v, end, duration, L);
-        public static Tweener DOLocalMoveX(this Transform t, float end, float duration)
-            => Tweener.To(t, () => t.localPosition.x, x => t.localPosition = new Vector3(x, t.localPosition.y, t.localPosition.z), end, duration, F);
         public static Tweener DOLocalMoveY(this Transform t, float end, float duration)
             => Tweener.To(t, () => t.localPosition.y, y => t.localPosition = new Vector3(t.localPosition.x, y, t.localPosition.z), end, duration, F);
         public static Tweener DOScale(this Transform t, Vector3 end, float duration)
             => Tweener.To(t, () => t.localScale, v => t.localScale = v, end, duration, L);
-        public static Tweener DOScale(this Transform t, float end, float duration) => t.DOScale(Vector3.one * end, duration);
         // Rotations take the shortest way to the end rotation.
         public static Tweener DORotate(this Transform t, Vector3 endEuler, float duration)
             => Tweener.To(t, () => t.rotation, q => t.rotation = q, Quaternion.Euler(endEuler), duration, Quaternion.Slerp);
-        public static Tweener DOLocalRotate(this Transform t, Vector3 endEuler, float duration)
-            => Tweener.To(t, () => t.localRotation, q => t.localRotation = q, Quaternion.Euler(endEuler), duration, Quaternion.Slerp);
         public static Tweener DOSizeDelta(this RectTransform t, Vector2 end, float duration)
             => Tweener.To(t, () => t.sizeDelta, v => t.sizeDelta = v, end, duration, (a, b, k) => a + (b - a) * k);
         public static Tweener DOFade(this SpriteRenderer r, float end, float duration)
             => Tweener.To(r, () => r.color.a, a => r.color = new Color(r.color.r, r.color.g, r.color.b, a), end, duration, F);
-        public static Tweener DOFade(this Graphic g, float end, float duration)
-            => Tweener.To(g, () => g.color.a, a => g.color = new Color(g.color.r, g.color.g, g.color.b, a), end, duration, F);
     }
 
     // Walks from its start position through the world waypoints and back round, at constant speed.

@@ -101,7 +101,7 @@ namespace UnityEngine
 
     internal static class World
     {
-        internal class Invocation { public MonoBehaviour owner; public MethodInfo method; public string name; public double due; public long order; }
+        internal class Invocation { public MonoBehaviour owner; public MethodInfo method; public double due; public long order; }
         internal static readonly List<GameObject> all = new List<GameObject>();
         internal static readonly List<Invocation> invokes = new List<Invocation>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
@@ -361,11 +361,10 @@ namespace UnityEngine
         internal static double time_, unscaled;
         public static float time => (float)time_;
         internal static double timeAsDouble => time_;
-        public static float unscaledTime => (float)unscaled;
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static float timeScale { get; set; } = 1;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float fixedDeltaTime { get; } = 0.02f;
         public static int frameCount { get; internal set; }
     }
 
@@ -389,7 +388,6 @@ namespace UnityEngine
                 return dir;
             }
         }
-        public static string dataPath => AppContext.BaseDirectory;
     }
 
     public static class Screen

@@ -28,7 +28,6 @@ namespace UnityEngine
         public override string ToString() => name + " (" + GetType().Name + ")";
 
         public static Object Instantiate(Object original) => World.Clone(original, null, false);
-        public static Object Instantiate(Object original, Transform parent) => World.Clone(original, parent, true);
         public static T Instantiate<T>(T original) where T : Object => (T)World.Clone(original, null, false);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)World.Clone(original, parent, true);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent = null) where T : Object
@@ -39,7 +38,6 @@ namespace UnityEngine
             return copy;
         }
         public static void Destroy(Object obj, float t = 0) { if (obj) World.ScheduleDestroy(obj, Time.timeAsDouble + t); }
-        public static void DestroyImmediate(Object obj) { if (obj) World.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object target)
         {
             var go = target as GameObject ?? (target as Component)?.gameObject;
@@ -76,7 +74,6 @@ namespace UnityEngine
                 return p == null ? !template : p.gameObject.activeInHierarchy;
             }
         }
-        public bool CompareTag(string t) => tag == t;
 
         public void SetActive(bool value)
         {
@@ -121,7 +118,6 @@ namespace UnityEngine
             return null;
         }
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => transform.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => transform.GetComponentsInChildren<T>(includeInactive);
 
         public static GameObject Find(string path)
@@ -135,8 +131,6 @@ namespace UnityEngine
             }
             return null;
         }
-        public static GameObject FindWithTag(string tag) => World.all.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
     }
 
     public class Component : Object
@@ -146,7 +140,6 @@ namespace UnityEngine
         public Transform transform => go?.transform;
         public override string name { get => go.name; set => go.name = value; }
         public string tag { get => go.tag; set => go.tag = value; }
-        public bool CompareTag(string t) => go.tag == t;
         public T GetComponent<T>() => go.GetComponent<T>();
         public Component GetComponent(Type type) => go.GetComponent(type);
         public T[] GetComponents<T>() => go.GetComponents<T>();
@@ -188,12 +181,9 @@ namespace UnityEngine
     {
         public void Invoke(string methodName, float time) => World.invokes.Add(new World.Invocation
         {
-            owner = this, method = World.FindMethod(GetType(), methodName, 0), name = methodName,
+            owner = this, method = World.FindMethod(GetType(), methodName, 0),
             due = Time.timeAsDouble + time, order = World.invokeOrder++
         });
-        public void CancelInvoke() => World.invokes.RemoveAll(i => i.owner == (object)this);
-        public void CancelInvoke(string methodName) => World.invokes.RemoveAll(i => i.owner == (object)this && i.name == methodName);
-        public bool IsInvoking(string methodName) => World.invokes.Any(i => i.owner == (object)this && i.name == methodName);
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -208,15 +198,11 @@ namespace UnityEngine
             World.Advance(co);
             return co;
         }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopAllCoroutines() { foreach (var c in World.coroutines) if (c.owner == (object)this) c.done = true; }
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class ScriptableObject : Object
     {
         internal ScriptableObject Copy() => (ScriptableObject)MemberwiseClone();
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)Activator.CreateInstance(typeof(T), true);
     }
 
     public class YieldInstruction { }

@@ -42,13 +42,11 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public Material sharedMaterial;
-        public bool enabled = true;
         public Material material { get => sharedMaterial ??= new Material(); set => sharedMaterial = value; }
     }
 
     public class SpriteRenderer : Renderer
     {
-        public Sprite sprite;
         public Color color = Color.white;
     }
 
@@ -58,7 +56,6 @@ namespace UnityEngine
         public float widthMultiplier = 1;
         public int positionCount { get => positions.Length; set => Array.Resize(ref positions, Math.Max(0, value)); }
         public void SetPosition(int index, Vector3 position) => positions[index] = position;
-        public Vector3 GetPosition(int index) => positions[index];
     }
 
     public class ParticleSystem : Component
@@ -72,13 +69,11 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool loop, mute, playOnAwake = true;
-        public float volume = 1;
+        public bool loop, mute;
         [NonSerialized] bool playing;
         public bool isPlaying => playing;
         // Nothing is heard: an unmuted sound is logged as "Sound: <clip>".
         public void Play() { playing = clip != null; PlayOneShot(clip); }
-        public void Stop() => playing = false;
         public void PlayOneShot(AudioClip clip) { if (clip != null && !mute) Debug.Log("Sound: " + clip.name); }
     }
 }

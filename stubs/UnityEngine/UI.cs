@@ -8,7 +8,7 @@ namespace UnityEngine.UI
     {
         public Color color = Color.white;
         Material m_material;
-        public Material material { get => m_material ? m_material : m_material = new Material(); set => m_material = value; }
+        public Material material { get => m_material ? m_material : m_material = new Material(); }
         public RectTransform rectTransform => transform as RectTransform;
     }
 
@@ -27,7 +27,6 @@ namespace UnityEngine.UI
     public class Slider : Selectable
     {
         float m_minValue, m_maxValue = 1, m_value;
-        public float minValue { get => m_minValue; set { m_minValue = value; this.value = m_value; } }
         public float maxValue { get => m_maxValue; set { m_maxValue = value; this.value = m_value; } }
         public float value { get => m_value; set => m_value = value < m_minValue ? m_minValue : value > m_maxValue ? m_maxValue : value; }
     }
