@@ -199,7 +199,6 @@ namespace UnityEngine
                 {
                     case IEnumerator nested: co.stack.Push(nested); continue;
                     case WaitForSeconds w: { double due = Time.timeAsDouble + w.seconds; co.waitUntil = () => Time.timeAsDouble >= due - 1e-6; return; }
-                    case WaitForSecondsRealtime w: { double due = Time.unscaled + w.seconds; co.waitUntil = () => Time.unscaled >= due - 1e-6; return; }
                     case AsyncOperation op: co.waitUntil = () => op.isDone; return;
                     case Coroutine other: co.waitUntil = () => other.done; return;
                     default: { int frame = Time.frameCount; co.waitUntil = () => Time.frameCount > frame; return; }
