@@ -38,11 +38,7 @@ public class RoleBase : MonoBehaviour
     /// </summary>
     public void toFrontRun()
     {
-        Spine.Unity.SkeletonAnimation skeAni = GetSkeleton();
-        skeAni.skeletonDataAsset = roleId == RoleId.SANTACLAUS
-            ? RoleControl.Instance.santaClausMovedAni : RoleControl.Instance.elkMoveAni;
-        skeAni.Initialize(true);
-        skeAni.AnimationState.SetAnimation(0, "run", true);
+        PlayBody(roleId == RoleId.SANTACLAUS ? RoleControl.Instance.santaClausMovedAni : RoleControl.Instance.elkMoveAni, "run");
     }
 
     /// <summary>
@@ -50,11 +46,7 @@ public class RoleBase : MonoBehaviour
     /// </summary>
     public void frontChange()
     {
-        Spine.Unity.SkeletonAnimation skeAni = GetSkeleton();
-        skeAni.skeletonDataAsset = roleId == RoleId.SANTACLAUS
-            ? RoleControl.Instance.santaClausStandAni : RoleControl.Instance.elkStandAni;
-        skeAni.Initialize(true);
-        skeAni.AnimationState.SetAnimation(0, "stand", true);
+        PlayBody(roleId == RoleId.SANTACLAUS ? RoleControl.Instance.santaClausStandAni : RoleControl.Instance.elkStandAni, "stand");
     }
 
     /// <summary>
@@ -89,12 +81,13 @@ public class RoleBase : MonoBehaviour
         }
     }
 
-    private Spine.Unity.SkeletonAnimation GetSkeleton()
+    // The body takes the skeleton data and loops the animation.
+    private void PlayBody(Spine.Unity.SkeletonDataAsset data, string animation)
     {
-        if (roleId == RoleId.SANTACLAUS)
-        {
-            return RoleControl.Instance.SantaClausSkeleton;
-        }
-        return RoleControl.Instance.ElkSkeleton;
+        Spine.Unity.SkeletonAnimation skeAni = roleId == RoleId.SANTACLAUS
+            ? RoleControl.Instance.SantaClausSkeleton : RoleControl.Instance.ElkSkeleton;
+        skeAni.skeletonDataAsset = data;
+        skeAni.Initialize(true);
+        skeAni.AnimationState.SetAnimation(0, animation, true);
     }
 }
