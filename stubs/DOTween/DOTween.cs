@@ -171,7 +171,8 @@ namespace DG.Tweening
             => Tweener.To(r, () => r.color.a, a => r.color = new Color(r.color.r, r.color.g, r.color.b, a), end, duration, F);
     }
 
-    // Walks from its start position through the world waypoints and back round, at constant speed.
+    // Walks from its start position through the world waypoints and back round, at constant speed. The
+    // target is placed by the tween's own elapsed time, which stands still while paused.
     public class DOTweenPath : MonoBehaviour
     {
         public List<Vector3> wps = new List<Vector3>();
@@ -187,7 +188,7 @@ namespace DG.Tweening
             points.AddRange(wps);
             float length = 0;
             for (int i = 0; i < points.Count; i++) length += Vector3.Distance(points[i], points[(i + 1) % points.Count]);
-            tween = new PathTween { path = this, points = points, speed = length / Math.Max(duration, 1e-4f), laps = loops, playing = autoPlay };
+            tween = new PathTween { path = this, points = points, length = length, lapTime = Math.Max(duration, 1e-4f), laps = loops, playing = autoPlay };
         }
 
         public void DOPlay() { if (tween != null) tween.playing = true; }
@@ -197,26 +198,29 @@ namespace DG.Tweening
         {
             internal DOTweenPath path;
             internal List<Vector3> points;
-            internal float speed;
-            internal int laps, next = 1, lapsDone;
+            internal float length, lapTime, elapsed;
+            internal int laps;
 
             internal override bool Alive => path;
             internal override void Restart() { }
             internal override float Run(float dt)
             {
                 var t = path.transform;
-                float step = speed * dt;
-                for (int guard = 0; guard < 1000; guard++)
+                elapsed += dt;
+                if (laps >= 0 && elapsed >= lapTime * Math.Max(laps, 1))
                 {
-                    var target = points[next];
-                    float d = Vector3.Distance(t.position, target);
-                    if (d > step) { t.position = Vector3.MoveTowards(t.position, target, step); return -1; }
-                    t.position = target;
-                    step -= d;
-                    next = (next + 1) % points.Count;
-                    if (next == 1 && laps >= 0 && ++lapsDone >= Math.Max(laps, 1)) return 0;
-                    if (step <= 0 || speed <= 0) return -1;
+                    t.position = points[0];
+                    return elapsed - lapTime * Math.Max(laps, 1);
                 }
+                float d = elapsed % lapTime / lapTime * length;
+                for (int i = 0; i < points.Count; i++)
+                {
+                    var next = points[(i + 1) % points.Count];
+                    float seg = Vector3.Distance(points[i], next);
+                    if (d <= seg) { t.position = Vector3.MoveTowards(points[i], next, d); return -1; }
+                    d -= seg;
+                }
+                t.position = points[0];
                 return -1;
             }
         }

@@ -68,7 +68,7 @@ public class MonsterTests
         Assert.True(a.transform.position.x > -3.3f);
         Tap(rc);
         Host.Run(1.3f);
-        Assert.InRange(a.transform.position.x, -3.87f, -3.6f);
+        Assert.InRange(a.transform.position.x, -4f, -3.6f);
         Host.Run(0.3f);
         Assert.True(a.transform.position.x > -3.4f);
         Assert.False(a.isFindTarget);
@@ -93,6 +93,23 @@ public class MonsterTests
         Host.Run(1);
         Assert.Equal(6f, door.transform.position.x, 3);
         Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void DemonsOnSlowPathsPatrol()
+    {
+        TestWorld.Reset();
+        var rc = Scene("Demon");
+        var a = Put<Demon>("Demon", -8, -7);
+        var b = Add<Demon>("Demon", 8, -7);
+        a.GetComponent<DG.Tweening.DOTweenPath>().wps.Add(new Vector3(-8, 0.5f, -10));
+        a.GetComponent<DG.Tweening.DOTweenPath>().duration = 6;
+        b.GetComponent<DG.Tweening.DOTweenPath>().wps.Add(new Vector3(12, 0.5f, -7));
+        b.GetComponent<DG.Tweening.DOTweenPath>().duration = 2;
+        Calm(rc);
+        Host.Run(1.5f);
+        Assert.InRange(a.transform.position.z, -8.6f, -8.45f);
+        Assert.InRange(b.transform.position.x, 9.9f, 10.1f);
     }
 
     [Fact]
