@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Base of every panel. OnInit runs once: at Awake for a panel active in the scene from the start,
-/// else when UIPanelManager first shows it, before it is activated.
+/// Base of every panel. OnInit runs once for each copy: at Awake for a panel active in the scene from
+/// the start, else when UIPanelManager shows it, before it is activated.
 /// </summary>
 public class UIBase : MonoBehaviour
 {

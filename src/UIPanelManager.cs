@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Panels live under UIRoot, named after their UiId with a lower-case first letter (GiftUI ->
-/// giftUI). One missing there is made from the prefab UI/&lt;name&gt;.
+/// giftUI). One missing or hidden there is made anew from the prefab UI/&lt;name&gt;, so its OnInit runs
+/// for each showing.
 /// </summary>
 public class UIPanelManager
 {
@@ -11,6 +12,12 @@ public class UIPanelManager
         Transform root = GameObject.Find("UIRoot").transform;
         string name = PanelName(id);
         Transform panel = root.Find(name);
+        if (panel != null && !panel.gameObject.activeSelf)
+        {
+            // Destroyed at once, so its OnDestroy drops its listeners before the new copy's OnInit.
+            Object.DestroyImmediate(panel.gameObject);
+            panel = null;
+        }
         if (panel == null)
         {
             panel = Object.Instantiate(Resources.Load<GameObject>("UI/" + name), root).transform;

@@ -23,9 +23,9 @@ public class UpLevelItem : MonoBehaviour
             PlayerManager._PlayerData.currentLive-1};
 
         int maxLevel = Up_data.needMondey.GetLength(1);
-        // The displayed level is the stored index plus 1. For example, recoveryTimeIndex 1 gives
-        // level 2, uses price column 1, and shows one star.
-        m_attrLv = (curLevels[m_id - 1] >= maxLevel ? maxLevel : curLevels[m_id - 1]) + 1;
+        // The displayed level is the stored index plus 1, capped at the last price column. For
+        // example, recoveryTimeIndex 1 gives level 2, uses price column 1, and shows one star.
+        m_attrLv = (curLevels[m_id - 1] >= maxLevel ? maxLevel - 1 : curLevels[m_id - 1]) + 1;
         m_needStarNum = Up_data.needMondey[m_id - 1, m_attrLv - 1];
     }
 

@@ -37,6 +37,7 @@ namespace UnityEngine
             return copy;
         }
         public static void Destroy(Object obj, float t = 0) { if (obj) World.ScheduleDestroy(obj, Time.timeAsDouble + t); }
+        public static void DestroyImmediate(Object obj) { if (obj) World.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object target)
         {
             var go = target as GameObject ?? (target as Component)?.gameObject;

@@ -30,6 +30,16 @@ public class LevelFlowTests
         Object.Destroy(m);
     }
 
+    // Stars where the standing role is, picked up.
+    static void Stars(int n)
+    {
+        for (int i = 0; i < n; i++)
+            TestScenes.Add("prop/star", null).transform.position = RoleControl.Instance.standRole.transform.position;
+        Host.Run(0.2f);
+    }
+
+    static string Row(int i, string child) => "upLevelUI/upLevelList/Viewport/Content/" + i + "/" + child;
+
     // Swap onto the finishing line, then the win panel's interlude button once its bar is full.
     static void Win(float bar)
     {
@@ -96,6 +106,9 @@ public class LevelFlowTests
         Assert.False(Shown("interlude"));
         Assert.True(rc.isCanClick);
         Assert.Equal(200, rc.rotateSpeed);
+        Assert.Equal("2-1", Txt("startUI/levelText"));
+        Host.Run(1f);
+        Assert.False(Shown("startUI"));
     }
 
     [Fact]
@@ -151,12 +164,13 @@ public class LevelFlowTests
         Assert.Equal((0, 0, 0, false), (data.levelGold, data.levelNode, data.playLevelTime, data.isNeedSave));
         Assert.NotSame(rc, RoleControl.Instance);
         Host.Run(2.5f);
-        (data.levelGold, data.nodeGold) = (9, 4);
+        Stars(2);
+        Assert.Equal(2, data.levelGold);
         int home = 0;
         Host.Scenes["Home"] = () => home++;
         Pause("btnHome");
         Host.Step();
-        Assert.Equal((5, true, 1), (data.levelGold, data.isNeedSave, home));
+        Assert.Equal((0, true, 1), (data.levelGold, data.isNeedSave, home));
     }
 
     [Fact]
@@ -197,7 +211,6 @@ public class LevelFlowTests
         Host.Run(1f);
         Click("winSettlementUI/upGrade");
         Assert.Equal(0, Time.timeScale);
-        string Row(int i, string child) => "upLevelUI/upLevelList/Viewport/Content/" + i + "/" + child;
         bool On(int i) => UI(Row(i, "btnUp")).GetComponent<Button>().interactable;
         Assert.Equal(new[] { "300", "100", "150", "50" }, Enumerable.Range(0, 4).Select(i => Txt(Row(i, "starText"))));
         Assert.Equal(Common.GetLanguageTextByID(10), Txt(Row(0, "tittleText")));
@@ -218,6 +231,30 @@ public class LevelFlowTests
     }
 
     [Fact]
+    public void IceBarrierShopSellsAHeartThenMaxLife()
+    {
+        TestWorld.Reset();
+        var data = PlayerManager._PlayerData;
+        data.Gold = 500;
+        var rc = Level();
+        Hit(rc.SantaClaus);
+        Host.Run(3f);
+        Hit(rc.SantaClaus);
+        var ice = TestScenes.Add("prop/IceBarrier", GameObject.Find("Terrain").transform);
+        var swinger = (rc.mover == Mover.ELK ? rc.elk : rc.SantaClaus).transform.position;
+        ice.transform.position = new Vector3(swinger.x, ice.transform.position.y, swinger.z);
+        Host.Step();
+        Tap();
+        Host.Run(1.1f);
+        Click(Row(3, "btnUp"));
+        Click(Row(0, "btnUp"));
+        Host.Step();
+        Assert.Empty(Host.Errors);
+        Assert.Equal((150, 3, 5), (data.Gold, data.liveIndex, data.currentLive));
+        Assert.Equal(new[] { "heart1", "heart1", "heart1", "heart2" }, Hearts("upLevelUI"));
+    }
+
+    [Fact]
     public void MenuRedrawsGoldAndHearts()
     {
         TestWorld.Reset();
@@ -225,8 +262,7 @@ public class LevelFlowTests
         var rc = Level();
         Assert.Equal("10", Txt("normalMenuUI/goldText"));
         Assert.Equal(new[] { "heart1", "heart1", "heart1" }, Hearts("normalMenuUI"));
-        TestScenes.Add("prop/star", null).transform.position = rc.standRole.transform.position;
-        Host.Run(0.2f);
+        Stars(1);
         Assert.Equal("11", Txt("normalMenuUI/goldText"));
         Hit(rc.SantaClaus);
         Assert.Equal(new[] { "heart1", "heart1", "heart2" }, Hearts("normalMenuUI"));

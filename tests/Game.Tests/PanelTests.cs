@@ -76,7 +76,7 @@ public class PanelTests
         Assert.Null(Go("selectLevelUI"));
         Click("homeUI/btnSelectLevel");
         Host.Step();
-        Host.Click(content.GetChild(6).gameObject);
+        Host.Click(Go("selectLevelUI/content").transform.GetChild(6).gameObject);
         Assert.Equal((6, 0), (PlayerManager._PlayerData.levelPosIndex, PlayerManager._PlayerData.levelNode));
         Host.Run(0.5f);
         Assert.NotNull(GameObject.Find("main"));
