@@ -66,6 +66,7 @@ public class DemonBoss : MonsterBase
                 // returns the boss to "fly".
                 Invoke("CreateBigDemon", 1.0f);
                 skeletonAni.AnimationState.SetAnimation(0, "call", false);
+                skeletonAni.AnimationState.Complete -= callComplete;
                 skeletonAni.AnimationState.Complete += callComplete;
             }
         }

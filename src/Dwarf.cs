@@ -45,14 +45,13 @@ public class Dwarf : MonsterBase
             BloodStrip.transform.position = new Vector3(pos.x, pos.y + offset, pos.z);
         }
 
-        detectionTarget(RoleControl.Instance.standRole.transform.position); 
-        Attack();
-
-        // Detection and Attack still run at zero health. Only the cooldown timer stops.
+        // After death it no longer detects or throws.
         if (healthPoint <= 0)
         {
             return;
         }
+        detectionTarget(RoleControl.Instance.standRole.transform.position); 
+        Attack();
 
         //攻击CD 
         if (isAttacking)
@@ -124,6 +123,10 @@ public class Dwarf : MonsterBase
     private IEnumerator attackComplete()
     {
         yield return new WaitForSeconds(0.3f);
+        if (healthPoint <= 0)
+        {
+            yield break;
+        }
         GameObject armsObj = (GameObject)Instantiate(Resources.Load("weapon/arms"));
         Vector3 tempPos = transform.localPosition;
         armsObj.transform.name = "arms";
@@ -171,12 +174,11 @@ public class Dwarf : MonsterBase
 
         if (isHaveKey)
         {
-            Vector3 pos = transform.position;
             MusicManager.Instance.PlayMusicEff("openDoor");
             if (doorObj != null)
             {
                 // A dwarf holding the key slides the linked door MoveDis along X over 3 s.
-                doorObj.transform.DOMoveX(pos.x + MoveDis, 3.0f);
+                doorObj.transform.DOMoveX(doorObj.transform.position.x + MoveDis, 3.0f);
             }
         }
         Destroy(gameObject);

@@ -64,6 +64,10 @@ class LoadSceneHelper : MonoBehaviour
 
      void LoadCompleteCallBack()
     {
+        if (actionAfterLoadScene != null)
+        {
+            actionAfterLoadScene();
+        }
         m_homeTransform.ShowJumpButton(async);
     }
 

@@ -45,7 +45,8 @@ public class Missile : MonoBehaviour
             else
             {
                 // The boss is looked up by name every frame.
-                Transform trans = GameObject.Find("DemonBoss").transform;
+                GameObject boss = GameObject.Find("DemonBoss");
+                Transform trans = boss == null ? null : boss.transform;
                 if (trans != null)
                 {
                     Vector3 dir = (trans.position - transform.position).normalized;
@@ -84,8 +85,11 @@ public class Missile : MonoBehaviour
         transform.LookAt(transform.position + beHitDir);
         if(!Common.isDemonBossDeath)
         {
-            Transform trans = GameObject.Find("DemonBoss").transform;
-            angle = Vector3.Angle((trans.position - transform.position), new Vector3(0, 0, 1.0f));
+            GameObject boss = GameObject.Find("DemonBoss");
+            if (boss != null)
+            {
+                angle = Vector3.Angle((boss.transform.position - transform.position), new Vector3(0, 0, 1.0f));
+            }
         }
         isAttack = true;
         #region 导弹缩放动画

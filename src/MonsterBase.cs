@@ -254,11 +254,11 @@ public class MonsterBase : MonoBehaviour
             {
                 // Cleared so the next chase pauses the path again and records a new pause point.
                 isDoPause = false;
-                Vector3 dir = (tweenPathPos - transform.position).normalized;
-                transform.position += speed * dir * Time.deltaTime * 0.8f;
+                transform.position = Vector3.MoveTowards(transform.position, tweenPathPos, speed * Time.deltaTime * 0.8f);
                 if ((transform.position - tweenPathPos).magnitude <= 0.01f)
                 {
                     tweenPath.DOPlay();
+                    tweenPathPos = Vector3.zero;
                 } 
             }
         }
@@ -485,8 +485,9 @@ public class MonsterBase : MonoBehaviour
     }
 
     /// <summary>
-    /// Weapons hurt only once rebounded. Each such hit adds a WeaponAttckBoss stat, saves, and
-    /// destroys the weapon. Touching SantaClaus or elk starts an attack.
+    /// Weapons hurt only once rebounded, and only a living monster. Each such hit adds a
+    /// WeaponAttckBoss stat, saves, and destroys the weapon. Touching SantaClaus or elk starts an
+    /// attack.
     /// </summary>
     public void OnTriggerEnter(Collider other)
     {
@@ -494,7 +495,7 @@ public class MonsterBase : MonoBehaviour
         {
             if (other.name == "arms")
             {
-                if (other.transform.GetComponent<arms>().isRebound)
+                if (other.transform.GetComponent<arms>().isRebound && healthPoint > 0)
                 {
                     // pos equals the monster's own position, so the knockback direction normalizes
                     // to zero and it does not move.
@@ -506,7 +507,7 @@ public class MonsterBase : MonoBehaviour
             }
             if (other.name == "snowball")
             {
-                if (other.transform.GetComponent<snowball>().isRebound)
+                if (other.transform.GetComponent<snowball>().isRebound && healthPoint > 0)
                 {
                     beAttacked(transform.position);
                     Common.AddPlayerData(Common.GameType.WeaponAttckBoss, 1,1);

@@ -25,7 +25,7 @@ public class NormalLoseUI : UIBase {
         RoleControl.Instance.isCanClick = false;
 
         btnInterlude = transform.Find("interludeBtn").GetComponent<UnityEngine.UI.Button>();
-        btnInterlude.onClick.AddListener(OnRePlay);
+        btnInterlude.onClick.AddListener(OnInterlude);
     }
     public override void OnShow(object objParm = null)
     {
@@ -45,9 +45,12 @@ public class NormalLoseUI : UIBase {
         var tweener = image.rectTransform.DOSizeDelta(new Vector2(m_originSize.x * ratio, m_originSize.y), 1.0f);
         tweener.OnComplete(() =>
         {
-            // The game freezes only after the one-second fill. Every exit sets the time scale back
-            // to 1 before leaving.
-            Time.timeScale = 0;
+            // The game freezes only after the one-second fill, and only while the panel is still
+            // up. Every exit sets the time scale back to 1 before leaving.
+            if (gameObject.activeSelf)
+            {
+                Time.timeScale = 0;
+            }
         });
 
     }
@@ -104,6 +107,7 @@ public class NormalLoseUI : UIBase {
     void OnInterlude()
     {
         Common.isPass = false;
+        Time.timeScale = 1;
         UIPanelManager.HideUI(UiId.NormalLoseUI);
         transform.parent.Find("normalMenuUI").transform.GetComponent<GameMenuUI>().showInterlude();
     }

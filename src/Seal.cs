@@ -80,7 +80,7 @@ public class Seal : MonsterBase
             {
                 transform.tag = "Untagged";
                 TrackEntry trackEntry1 = skeletonAni.AnimationState.SetAnimation(0, "die", false);
-                track.Complete += (trackEntry11) =>
+                trackEntry1.Complete += (trackEntry11) =>
                 {
                     sealControl.DeathFunc();
                 };

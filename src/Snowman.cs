@@ -111,6 +111,10 @@ public class Snowman : MonsterBase
     IEnumerator attackComplete()
     {
         yield return new WaitForSeconds(0.3f);
+        if (healthPoint <= 0)
+        {
+            yield break;
+        }
         GameObject armsObj = Instantiate(Resources.Load("weapon/snowball")) as GameObject;
         Vector3 tempPos = this.transform.localPosition;
         armsObj.transform.name = "snowball";
@@ -124,8 +128,8 @@ public class Snowman : MonsterBase
 
     /// <summary>
     /// UpdateBloodStrip returns early for Snowman names, so the die callback handles stars, the
-    /// door and destruction. The door slides MoveDis along X from the snowman over 3 s. The kill is
-    /// saved before the animation ends.
+    /// door and destruction. The door slides MoveDis along X from where it stands over 3 s. The kill
+    /// is saved before the animation ends.
     /// </summary>
     public override void beAttacked(Vector3 pos, int attack =1)
     {
@@ -142,11 +146,10 @@ public class Snowman : MonsterBase
                     helpMethod.Instance.CreateStar(transform,starNum,0.4f,1);
                 if (isHaveKey)
                 {
-                    Vector3 tempV = transform.position;
                     MusicManager.Instance.PlayMusicEff("openDoor");
                     if (doorObj != null)
                     {
-                        doorObj.transform.DOMoveX(tempV.x+MoveDis,3);
+                        doorObj.transform.DOMoveX(doorObj.transform.position.x+MoveDis,3);
                     }
                 }
 
@@ -279,6 +282,10 @@ public class SnowmanBoss : Snowman
 
     void create()
     {
+        if (healthPoint <= 0)
+        {
+            return;
+        }
         CreateSnowball(0);
         CreateSnowball(1);
         CreateSnowball(2);

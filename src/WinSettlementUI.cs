@@ -59,8 +59,8 @@ public class WinSettlementUI : UIBase
     {
         btnContinue.interactable = true;
         btnLevelUp.interactable = true;
-        // Each win adds 2 to the saved ranking percentage shown below.
-        PlayerManager._PlayerData.ranking += 2;
+        // Each win adds 2 to the saved ranking percentage shown below, up to 99.
+        PlayerManager._PlayerData.ranking = Mathf.Min(PlayerManager._PlayerData.ranking + 2, 99);
         PlayerManager.SavePlayer();
         rankText.text = "Meilleur que " + PlayerManager._PlayerData.ranking + "% des joueurs";
 

@@ -15,12 +15,12 @@ public class decoration : MonoBehaviour
         {
             initRotation = transform.localEulerAngles;
             // Tilts around z by 15 degrees, signed by the role's rotateDir, over 0.5 seconds.
-            transform.DORotate(new Vector3(initRotation.x, initRotation.y, initRotation.z + angle * RoleControl.Instance.rotateDir), 0.5f);
+            transform.DOLocalRotate(new Vector3(initRotation.x, initRotation.y, initRotation.z + angle * RoleControl.Instance.rotateDir), 0.5f);
         }
         else if (other.tag=="elk")
         {
             initRotation = transform.localEulerAngles;
-            transform.DORotate(new Vector3(initRotation.x, initRotation.y, initRotation.z + angle * RoleControl.Instance.rotateDir), 0.5f);
+            transform.DOLocalRotate(new Vector3(initRotation.x, initRotation.y, initRotation.z + angle * RoleControl.Instance.rotateDir), 0.5f);
         }
     }
 

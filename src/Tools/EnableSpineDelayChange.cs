@@ -31,7 +31,7 @@ namespace Tools
             float timer = 0f;
             while (timer < delay)
             {
-                timer += 0.02f;
+                timer += Time.unscaledDeltaTime;
                 yield return null;
             }
 

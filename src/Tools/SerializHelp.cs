@@ -25,9 +25,9 @@ namespace Tools
                     fs.Dispose();
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
-
+                Debug.LogException(e);
             }
         }
 

@@ -165,6 +165,8 @@ namespace DG.Tweening
         // Rotations take the shortest way to the end rotation.
         public static Tweener DORotate(this Transform t, Vector3 endEuler, float duration)
             => Tweener.To(t, () => t.rotation, q => t.rotation = q, Quaternion.Euler(endEuler), duration, Quaternion.Slerp);
+        public static Tweener DOLocalRotate(this Transform t, Vector3 endEuler, float duration)
+            => Tweener.To(t, () => t.localRotation, q => t.localRotation = q, Quaternion.Euler(endEuler), duration, Quaternion.Slerp);
         public static Tweener DOSizeDelta(this RectTransform t, Vector2 end, float duration)
             => Tweener.To(t, () => t.sizeDelta, v => t.sizeDelta = v, end, duration, (a, b, k) => a + (b - a) * k);
         public static Tweener DOFade(this SpriteRenderer r, float end, float duration)

@@ -128,11 +128,25 @@ public class LevelFlowTests
         Assert.Equal(0, Time.timeScale);
         Assert.Equal(250, UI("normalLoseUI/bar").GetComponent<RectTransform>().sizeDelta.x);
         Click("normalLoseUI/interludeBtn");
-        Host.Step();
+        Assert.False(Shown("normalLoseUI"));
+        Assert.True(Shown("interlude"));
+        Assert.Equal((5, true, 1f), (data.levelGold, data.isNeedSave, Time.timeScale));
+        Host.Run(1.2f);
         Assert.Equal((0, false, 1f), (data.levelGold, data.isNeedSave, Time.timeScale));
         Assert.NotSame(rc, RoleControl.Instance);
         Host.Step();
         Assert.Equal(1, RoleControl.Instance.GetCurLife());
+
+        // Leaving before the bar is full: the fill ends after the panel has gone and freezes nothing.
+        rc = RoleControl.Instance;
+        Host.Run(2.5f);
+        Tap();
+        Hit(rc.elk);
+        Host.Run(0.5f);
+        Click("normalLoseUI/interludeBtn");
+        Host.Run(1.2f);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.NotSame(rc, RoleControl.Instance);
     }
 
     [Fact]

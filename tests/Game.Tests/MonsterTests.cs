@@ -67,9 +67,10 @@ public class MonsterTests
         Assert.InRange(a.tweenPathPos.x, -4f, -3.8f);
         Assert.True(a.transform.position.x > -3.3f);
         Tap(rc);
-        Host.Run(1.3f);
+        // At 10 frames a second a step back is 0.08, more than twice the 0.01 that resumes the path.
+        for (int i = 0; i < 14; i++) Host.Step(0.1f);
         Assert.InRange(a.transform.position.x, -4f, -3.6f);
-        Host.Run(0.3f);
+        for (int i = 0; i < 3; i++) Host.Step(0.1f);
         Assert.True(a.transform.position.x > -3.4f);
         Assert.False(a.isFindTarget);
 
@@ -170,6 +171,14 @@ public class MonsterTests
         Tap(rc);
         Assert.True(m.particleBoom.isPlaying);
         Assert.Equal(2, rc.GetCurLife());
+
+        // Struck while the boss is away: it waits, without errors.
+        boss.gameObject.SetActive(false);
+        m = Add<Missile>("Missile", 1.5f, 1);
+        Host.Step();
+        Tap(rc);
+        Host.Run(0.5f);
+        Assert.Equal(new Vector3(1.5f, 0.5f, 1), m.transform.position);
         Assert.Empty(Host.Errors);
     }
 
@@ -179,6 +188,8 @@ public class MonsterTests
         TestWorld.Reset();
         var rc = Scene("Dwarf");
         var dwarf = Put<Dwarf>("Dwarf", 4, 2.5f);
+        var door = new GameObject("door");
+        (dwarf.isHaveKey, dwarf.doorObj) = (true, door);
         Calm(rc);
         Host.Run(0.35f);
         var arms = GameObject.Find("Terrain/arms");
@@ -198,6 +209,8 @@ public class MonsterTests
         Until(() => !dwarf);
         Assert.Equal(1, Kills(Monster_data.id[2]));
         Assert.Equal(2, rc.GetCurLife());
+        Host.Run(3);
+        Assert.Equal(6f, door.transform.position.x, 3);
         Assert.Empty(Host.Errors);
     }
 
