@@ -4,7 +4,7 @@ using Spine.Unity;
 using Spine;
 
 /// <summary>
-/// 大恶魔. Written like Demon with 2 hp. DemonBoss sets isCreate on the one it summons, and
+/// 大恶魔. Like Demon, with 2 hp. DemonBoss sets isCreate on the one it summons, and
 /// MonsterBase.DieComplete leaves a Missile from bombPre while the boss lives.
 /// </summary>
 public class BigDemon : MonsterBase

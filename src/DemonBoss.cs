@@ -141,16 +141,16 @@ public class DemonBoss : MonsterBase
         bigDemon2.transform.localPosition = transform.localPosition + pos2;
         bigDemon2.transform.GetComponent<BigDemon>().isNeedFindTarget = false;
         //init GameObject as big demon
-        GameObject WhiDemonObj2;
+        GameObject bigDemon3;
         // Spawns a BigDemon at the right-hand point of the ring.
-        WhiDemonObj2 = Instantiate(bigDemonPre, transform.parent);
-        WhiDemonObj2.name = "BigDemon";
+        bigDemon3 = Instantiate(bigDemonPre, transform.parent);
+        bigDemon3.name = "BigDemon";
         Vector3 vec2 = transform.localPosition;
-        WhiDemonObj2.transform.localPosition = new Vector3(vec2.x + 2.5f, vec2.y, vec2.z);
-        WhiDemonObj2.transform.GetComponent<BigDemon>().isNeedFindTarget = false;
+        bigDemon3.transform.localPosition = new Vector3(vec2.x + 2.5f, vec2.y, vec2.z);
+        bigDemon3.transform.GetComponent<BigDemon>().isNeedFindTarget = false;
 
 
-        Vector3 dis3 = WhiDemonObj2.transform.localPosition - transform.localPosition;
+        Vector3 dis3 = bigDemon3.transform.localPosition - transform.localPosition;
         //init GameObject as whiteDemon
         GameObject WhiDemonObj3;
         WhiDemonObj3 = Instantiate(DemonPre, transform.parent);

@@ -11,8 +11,8 @@ public class InterludeUI : MonoBehaviour {
     Material material;
     Vector4 center;
     float z;
-    bool isPuase = false;
-    float puaseTime = 0;
+    bool isPause = false;
+    float pauseTime = 0;
     bool isShrinkageRing = false;
     bool isAni = false;
     // Use this for initialization
@@ -45,8 +45,8 @@ public class InterludeUI : MonoBehaviour {
     /// </summary>
     public void setType()
     {
-        puaseTime = 0;
-        isPuase = false;
+        pauseTime = 0;
+        isPause = false;
         isAni = false;
         isShrinkageRing = true;
         z = 500;
@@ -59,12 +59,12 @@ public class InterludeUI : MonoBehaviour {
             return;
         }
 
-        if (isPuase)
+        if (isPause)
         {
-            puaseTime += Time.deltaTime;
-            if (puaseTime >= 0.5f)
+            pauseTime += Time.deltaTime;
+            if (pauseTime >= 0.5f)
             {
-                isPuase = false;
+                isPause = false;
             }
             return;
         }
@@ -77,11 +77,11 @@ public class InterludeUI : MonoBehaviour {
         }
         else
         {
-            // puaseTime is still 0 only on the first arrival here, so the half-second pause
+            // pauseTime is still 0 only on the first arrival here, so the half-second pause
             // happens once.
-            if (puaseTime == 0)
+            if (pauseTime == 0)
             {
-                isPuase = true;
+                isPause = true;
             }
             else
             {
@@ -126,12 +126,12 @@ public class InterludeUI : MonoBehaviour {
             return;
         }
 
-        if (isPuase)
+        if (isPause)
         {
-            puaseTime += Time.deltaTime;
-            if (puaseTime >= 0.5f)
+            pauseTime += Time.deltaTime;
+            if (pauseTime >= 0.5f)
             {
-                isPuase = false;
+                isPause = false;
             }
             return;
         }
@@ -142,9 +142,9 @@ public class InterludeUI : MonoBehaviour {
             z += 5;
         } else
         {
-            if (puaseTime == 0)
+            if (pauseTime == 0)
             {
-                isPuase = true;
+                isPause = true;
             }
             else
             {
@@ -167,8 +167,8 @@ public class InterludeUI : MonoBehaviour {
 
     public void setDiffusion()
     {
-        puaseTime = 0;
-        isPuase = false;
+        pauseTime = 0;
+        isPause = false;
         isAni = false;
         isShrinkageRing = false;
         z = 0;

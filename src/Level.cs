@@ -20,6 +20,6 @@ public class Level : MonoBehaviour {
         PlayerManager._PlayerData.levelPosIndex = levelId;
         PlayerManager._PlayerData.levelNode = 0;
         var helper = GameObject.Find("UIRoot").transform.GetComponent<LoadSceneHelper>();
-        helper.Test();
+        helper.ActivateScene();
     }
 }

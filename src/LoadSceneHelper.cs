@@ -12,8 +12,8 @@ class LoadSceneHelper : MonoBehaviour
 
     int m_curLoadedValue;
 
-    HomeUI m_homeTransform;
-    Level m_selectTransform;
+    HomeUI m_homeUI;
+    Level m_selectLevel;
 
     void Awake()
     {
@@ -25,8 +25,8 @@ class LoadSceneHelper : MonoBehaviour
         Common.totalTime = PlayerManager._PlayerData.playTime;
 
         m_curLoadedValue = 0;
-        m_homeTransform = transform.Find("homeUI").GetComponent<HomeUI>();
-        m_selectTransform = transform.Find("selectLevelUI").GetComponentInChildren<Level>();
+        m_homeUI = transform.Find("homeUI").GetComponent<HomeUI>();
+        m_selectLevel = transform.Find("selectLevelUI").GetComponentInChildren<Level>();
 
         LoadScene("Main", null);
     }
@@ -54,7 +54,7 @@ class LoadSceneHelper : MonoBehaviour
                 LoadCompleteCallBack(); 
             }
 
-            m_homeTransform.RefreshLoadText(m_curLoadedValue);
+            m_homeUI.RefreshLoadText(m_curLoadedValue);
             yield return null;
         }
        
@@ -68,10 +68,10 @@ class LoadSceneHelper : MonoBehaviour
         {
             actionAfterLoadScene();
         }
-        m_homeTransform.ShowJumpButton(async);
+        m_homeUI.ShowJumpButton(async);
     }
 
-    public void Test()
+    public void ActivateScene()
     {
         async.allowSceneActivation = true;
     }

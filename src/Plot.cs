@@ -11,7 +11,7 @@ public class Plot : MonoBehaviour
     private VerticalLayoutGroup unlockGroup;
     private VerticalLayoutGroup lockGroup;
     private int level;
-    private int num;
+    private int unlockNum;
     // Use this for initialization
     void Awake()
     {
@@ -20,17 +20,17 @@ public class Plot : MonoBehaviour
         level = PlayerManager._PlayerData.level;
         // One story panel unlocks every 5 levels, so level 12 gives 2. Above 4 unlocked panels, no
         // locked panels show.
-        num = level / 5;
-        if (num > 20)
+        unlockNum = level / 5;
+        if (unlockNum > 20)
         {
-            num = 20;
+            unlockNum = 20;
         }
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < unlockNum; i++)
         {
-            // Child 0 is skipped, so unlockContent needs num + 1 children.
+            // Child 0 is skipped, so unlockContent needs unlockNum + 1 children.
             unlockContent.GetChild(i + 1).gameObject.SetActive(true);
         }
-        for (int i = 0; i < 4 - num; i++)
+        for (int i = 0; i < 4 - unlockNum; i++)
         {
             lockContent.GetChild(i).gameObject.SetActive(true);
         }
@@ -38,7 +38,7 @@ public class Plot : MonoBehaviour
 
     void showLock()
     {
-        for (int i = 0; i < 4 - num; i++)
+        for (int i = 0; i < 4 - unlockNum; i++)
         {
             GameObject go = (GameObject)Instantiate(Resources.Load<GameObject>("Guide/cartoonLock"));
             go.transform.parent = lockContent;

@@ -13,7 +13,7 @@ public class RoleControl : MonoBehaviour
     /// <summary>
     /// Used both as the overlap radius and as the per-target distance limit.
     /// </summary>
-    private float AttcakRange = 2.52f;
+    private float AttackRange = 2.52f;
     public bool isPause;
     public Transform scForbidTra;
     public Transform elkForbidTra;
@@ -110,12 +110,12 @@ public class RoleControl : MonoBehaviour
                         if (mover == Mover.ELK)
                         {
                             PlayParticle((int)ParticleType.ELK_RUN_FAR);
-                            StopPraticle((int)ParticleType.SC_RUN_FAR);
+                            StopParticle((int)ParticleType.SC_RUN_FAR);
                         }
                         else
                         {
                             PlayParticle((int)ParticleType.SC_RUN_FAR);
-                            StopPraticle((int)ParticleType.ELK_RUN_FAR);
+                            StopParticle((int)ParticleType.ELK_RUN_FAR);
                         }
 
                         isCanChangeLen = true;
@@ -134,7 +134,7 @@ public class RoleControl : MonoBehaviour
                 lastPos = standRole.transform.position - moverRole.transform.position;
 
                 // Order matters here. DetectAttacks swaps the roles through Move and sets
-                // isActtack and isMove, and DetectProps reads those flags to choose which tread to
+                // isAttack and isMove, and DetectProps reads those flags to choose which tread to
                 // test.
                 DetectAttacks();
                 DetectProps();
@@ -231,8 +231,8 @@ public class RoleControl : MonoBehaviour
     /// </summary>
     public int CurLevelDis()
     {
-        var enndLine = GameObject.Find("FinishingLine").transform;
-        float totalDis = (enndLine.position - initPos).magnitude;
+        var endLine = GameObject.Find("FinishingLine").transform;
+        float totalDis = (endLine.position - initPos).magnitude;
         float curProgress = (standRole.transform.position - initPos).magnitude;
         int last = (int) ((curProgress / totalDis)*100);
         return last;
@@ -368,7 +368,7 @@ public class RoleControl : MonoBehaviour
         float moverAngle = Vector2.Angle(moverVect2, vectorBegin);//应变量：移除者转身与前方矢量夹角
 
         // Skipped during an attack so the facing does not fight the attack scale tween.
-        if (isActtack)
+        if (isAttack)
         {
             return;
         }
@@ -409,12 +409,12 @@ public class RoleControl : MonoBehaviour
         Ray _ray = Camera.main.ScreenPointToRay(Input.mousePosition);
         if (Physics.Raycast(_ray, out RaycastHit _hit, 2000.0f))
         {
-            GameObject a = GameObject.Find("Terrain");
-            GameObject etc = GameObject.Instantiate(Resources.Load<GameObject>("particle/dianjian"));
-            etc.transform.parent = a.transform;
-            etc.transform.position = new Vector3(_hit.point.x,0.5f,_hit.point.z);
-            etc.transform.GetChild(0).transform.GetComponent<ParticleSystem>().Play();
-            GameObject.Destroy(etc,1f);
+            GameObject terrain = GameObject.Find("Terrain");
+            GameObject clickParticle = GameObject.Instantiate(Resources.Load<GameObject>("particle/dianjian"));
+            clickParticle.transform.parent = terrain.transform;
+            clickParticle.transform.position = new Vector3(_hit.point.x,0.5f,_hit.point.z);
+            clickParticle.transform.GetChild(0).transform.GetComponent<ParticleSystem>().Play();
+            GameObject.Destroy(clickParticle,1f);
         }
     }
 
@@ -432,9 +432,9 @@ public class RoleControl : MonoBehaviour
         // units below. The last argument is a layer mask.
         Vector3 startPos = treadObj.transform.GetComponent<Collider>().bounds.center + new Vector3(0, 5f, 0);
 
-        bool isHited = Physics.BoxCast(startPos, treadObj.transform.localScale / 6, new Vector3(0, -1f, 0), out m_Hit,
+        bool isHit = Physics.BoxCast(startPos, treadObj.transform.localScale / 6, new Vector3(0, -1f, 0), out m_Hit,
             treadObj.transform.rotation, 10f, 1025);
-        if (isHited)
+        if (isHit)
         {
             // Only Ground or prop under the mover's tread allows a swap. A miss counts as blocked.
             if (m_Hit.transform.tag == "Ground" || m_Hit.transform.tag == "prop")
@@ -455,13 +455,13 @@ public class RoleControl : MonoBehaviour
     /// <summary>
     /// Move runs before the loop, so mover already names the next swinger. moverRole and standRole
     /// still hold the pre-swap objects until RoleToward runs in Update. A target counts only when
-    /// it is within AttcakRange of both the pivot (the sphere centre) and the mover.
+    /// it is within AttackRange of both the pivot (the sphere centre) and the mover.
     /// </summary>
     private void DetectAttacks()
     {
         Collider[] hitCollider = Physics.OverlapSphere(standRole.transform.position,
-            AttcakRange, 1<<LayerMask.NameToLayer("Monster") |1 << LayerMask.NameToLayer("Bomb"));
-        isActtack = false;
+            AttackRange, 1<<LayerMask.NameToLayer("Monster") |1 << LayerMask.NameToLayer("Bomb"));
+        isAttack = false;
         float curDis = 0;
         Move();
         for (int i = 0; i < hitCollider.Length; i++)
@@ -475,11 +475,11 @@ public class RoleControl : MonoBehaviour
             }
             curDis = (hitCollider[i].transform.position - moverRole.transform.position).magnitude;
 
-            if ((curDis <= this.AttcakRange))
+            if ((curDis <= this.AttackRange))
             {
                 StopAct();
                 AttackAni();
-                isActtack = true;
+                isAttack = true;
 
                 MusicManager.Instance.PlayMusicEff("attack");
                 Vector3 RolePos =  moverRole.transform.position;
@@ -570,7 +570,7 @@ public class RoleControl : MonoBehaviour
             }
         }
 
-        if(!isActtack)
+        if(!isAttack)
          {
              isMove = true;
          }
@@ -580,7 +580,7 @@ public class RoleControl : MonoBehaviour
     {
         // With the flags a tap leaves behind, both branches pick the tread of the role that has
         // just become the pivot. After a hit isMove is false; after a miss it is true.
-        if (isActtack)
+        if (isAttack)
         {
             if (mover == Mover.SANTACLAUS)
             {
@@ -636,13 +636,13 @@ public class RoleControl : MonoBehaviour
         // Cleared on every call, so it only reflects the DetectAttacks that ran just before.
         isMove = false;
         RaycastHit preHit = m_Hit;
-        bool isHitedProp = Physics.BoxCast(startPos, treadObj.transform.localScale / 5, new Vector3(0, -1f, 0), out preHit,
+        bool isHitProp = Physics.BoxCast(startPos, treadObj.transform.localScale / 5, new Vector3(0, -1f, 0), out preHit,
             treadObj.transform.rotation, 10f, 1025);
 
         if (preHit.transform.tag == "prop")
         {
-            Star stara = preHit.transform.GetComponent<Star>(); 
-            if (stara != null)
+            Star star = preHit.transform.GetComponent<Star>(); 
+            if (star != null)
             {
                 // No distance or layer mask is given, so the cast runs along the whole downward
                 // path on default layers.
@@ -677,10 +677,10 @@ public class RoleControl : MonoBehaviour
                 return;
             }
 
-            TurnSpikeTrigger Turntrigger = preHit.transform.GetComponent<TurnSpikeTrigger>();
-            if (Turntrigger != null)
+            TurnSpikeTrigger turnTrigger = preHit.transform.GetComponent<TurnSpikeTrigger>();
+            if (turnTrigger != null)
             {
-                Turntrigger.move();
+                turnTrigger.move();
                 // Triggers and barriers act and return without moving standObj or changing the
                 // stand flags.
                 return;
@@ -819,7 +819,7 @@ public class RoleControl : MonoBehaviour
         {
             particle[(int) ParticleType.SC_ATTACK].Play();
         }
-        isActtack = false;
+        isAttack = false;
 
         float tempRotateDir = moverRole.transform.localScale.x;
 
@@ -835,7 +835,7 @@ public class RoleControl : MonoBehaviour
                         // This resets both bodies to (1, 1, 1), which drops the facing sign until
                         // RoleToward sets it again.
                         recoverScale();
-                        isActtack = false;
+                        isAttack = false;
                         if (isSleep) {
                             exhaustion();
                         }
@@ -849,7 +849,7 @@ public class RoleControl : MonoBehaviour
 
     private void test()
     {
-        isActtack = false;
+        isAttack = false;
         if (isSleep)
         {
             exhaustion();
@@ -872,31 +872,31 @@ public class RoleControl : MonoBehaviour
             return;
         }
         isChangeRotate = true;
-        GameObject rote = SantaClaus;
-        if (rote == null)
+        GameObject roleObj = SantaClaus;
+        if (roleObj == null)
         {
             return;
         }
         if (roleId == RoleId.SANTACLAUS)
         {
-            rote = SantaClaus;
+            roleObj = SantaClaus;
         }
         else
         {
-            rote = elk;
+            roleObj = elk;
         }
         rotateDir *= -1;
         Debug.Log("--------------- changeRotateDir ----------------- ");
-        Vector3 nowSca1 = rote.transform.localScale;
+        Vector3 nowSca1 = roleObj.transform.localScale;
         if (rotateDir == 1)
         {
-            rote.transform.localScale = new Vector3(-1f*nowSca1.y, nowSca1.y,
+            roleObj.transform.localScale = new Vector3(-1f*nowSca1.y, nowSca1.y,
                 nowSca1.z);
 
         }
         else if (rotateDir == -1)
         {
-            rote.transform.localScale = new Vector3(1f*nowSca1.y, nowSca1.y,
+            roleObj.transform.localScale = new Vector3(1f*nowSca1.y, nowSca1.y,
                 nowSca1.z);
         }
     }
@@ -1067,8 +1067,8 @@ public class RoleControl : MonoBehaviour
     {
         run();
         // The sleep particles stop even when run returns early.
-        StopPraticle((int) ParticleType.SLEEP_ONE);
-        StopPraticle((int)ParticleType.SLEEP_TWO);
+        StopParticle((int) ParticleType.SLEEP_ONE);
+        StopParticle((int)ParticleType.SLEEP_TWO);
     }
 
     /// <summary>
@@ -1086,8 +1086,8 @@ public class RoleControl : MonoBehaviour
     IEnumerator InvincibleDelay(int _time)
     {
         yield return new WaitForSeconds(_time);
-        StopPraticle((int) ParticleType.INVINCIBLE_ONE);
-        StopPraticle((int) ParticleType.INVINCIBLE_TWO);
+        StopParticle((int) ParticleType.INVINCIBLE_ONE);
+        StopParticle((int) ParticleType.INVINCIBLE_TWO);
         isInvincible = false;
         EventMgr.Instance.EmitEvent(EventTypeID.CloseInvincibleEnergy);
 
@@ -1164,7 +1164,7 @@ public class RoleControl : MonoBehaviour
     /// 关闭粒子
     /// </summary>
     /// <param name="id"></param>
-    public void StopPraticle(int id)
+    public void StopParticle(int id)
     {
         particle[id].Stop();
     }
@@ -1183,35 +1183,35 @@ public class RoleControl : MonoBehaviour
     /// </summary>
     private void CreateFootprint()
     {
-        GameObject etc = null;
+        GameObject footprint = null;
         if (mover == Mover.SANTACLAUS)
         {
-            etc = GameObject.Instantiate(Resources.Load<GameObject>("footprint/footprint1"));
-            etc.transform.position = footprint1.position;
+            footprint = GameObject.Instantiate(Resources.Load<GameObject>("footprint/footprint1"));
+            footprint.transform.position = footprint1.position;
         }
         else
         {
-            etc = GameObject.Instantiate(Resources.Load<GameObject>("footprint/footprint2"));
-            etc.transform.position = footprint2.position;
+            footprint = GameObject.Instantiate(Resources.Load<GameObject>("footprint/footprint2"));
+            footprint.transform.position = footprint2.position;
         }
 
         // A standObj parented under an object named Role means ground. The print then goes on the
         // terrain, laid flat by the 90 degree X rotation. A leaf overrides this with its own tilt.
         if (standObj.transform.parent.name == "Role")
         {
-            etc.transform.parent = TreeainObj.transform;
-            etc.transform.localRotation = Quaternion.Euler(90, 0, 0);
+            footprint.transform.parent = TreeainObj.transform;
+            footprint.transform.localRotation = Quaternion.Euler(90, 0, 0);
         }
         else
         {
-            etc.transform.parent = standObj.transform.parent;
-            etc.transform.localRotation = Quaternion.Euler(0, 0, 0);
+            footprint.transform.parent = standObj.transform.parent;
+            footprint.transform.localRotation = Quaternion.Euler(0, 0, 0);
         }
 
         if (standObj.transform.parent.name == "leaf")
         {
-            etc.transform.parent = standObj.transform.parent;
-            etc.transform.localRotation = Quaternion.Euler(-90, 0, 0);
+            footprint.transform.parent = standObj.transform.parent;
+            footprint.transform.localRotation = Quaternion.Euler(-90, 0, 0);
         }
     }
     /// <summary>
@@ -1284,7 +1284,7 @@ public class RoleControl : MonoBehaviour
 
     private Transform frameIma;
 
-    private bool isActtack;
+    private bool isAttack;
     public bool isChangeRotate;
 
     [SerializeField] private GameObject TreeainObj;

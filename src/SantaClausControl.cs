@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class SantaClausControl : RoleBase
 {
-    GameObject elkClausObj;
+    GameObject elkObj;
 
     bool isTriggerEnter = false;
 
@@ -11,7 +11,7 @@ public class SantaClausControl : RoleBase
     {
         body = transform.GetComponent<Rigidbody>();
         roleId = RoleId.SANTACLAUS;
-        elkClausObj = RoleControl.Instance.elk;
+        elkObj = RoleControl.Instance.elk;
     }
 
     private void FixedUpdate()
@@ -22,17 +22,17 @@ public class SantaClausControl : RoleBase
         }
         if (RoleControl.Instance.mover == Mover.SANTACLAUS)
         {
-            changeLineLength(elkClausObj);
+            changeLineLength(elkObj);
             if (!RoleControl.Instance.isNeedRotate)
             {
-                transform.RotateAround(elkClausObj.transform.position, new Vector3(0, 1, 0),
+                transform.RotateAround(elkObj.transform.position, new Vector3(0, 1, 0),
                     30 *RoleControl.Instance.sleighRotateDir * Time.deltaTime);
             }
             else
             {
                 if (RoleControl.Instance.isRotate)
                 {
-                    transform.RotateAround(elkClausObj.transform.position, new Vector3(0, 1, 0),
+                    transform.RotateAround(elkObj.transform.position, new Vector3(0, 1, 0),
                         RoleControl.Instance.rotateSpeed *RoleControl.Instance.rotateDir * Time.deltaTime);
                 }
                 else
@@ -41,12 +41,12 @@ public class SantaClausControl : RoleBase
                     {
                         if (RoleControl.Instance.rotateDir == 1)
                         {
-                            transform.RotateAround(elkClausObj.transform.position, new Vector3(0, 1, 0),
+                            transform.RotateAround(elkObj.transform.position, new Vector3(0, 1, 0),
                               (RoleControl.Instance.rotateSpeed *RoleControl.Instance.rotateDir- RoleControl.Instance.leafAngle*leafRotateCoe)* Time.deltaTime);
                         }
                         else
                         {
-                            transform.RotateAround(elkClausObj.transform.position, new Vector3(0, 1, 0),
+                            transform.RotateAround(elkObj.transform.position, new Vector3(0, 1, 0),
                               (RoleControl.Instance.rotateSpeed *RoleControl.Instance.rotateDir + RoleControl.Instance.leafAngle*leafRotateCoe) *Time.deltaTime);
                         }
                     }
@@ -54,12 +54,12 @@ public class SantaClausControl : RoleBase
                     {
                         if (RoleControl.Instance.rotateDir == 1)
                         {
-                            transform.RotateAround(elkClausObj.transform.position, new Vector3(0, 1, 0),
+                            transform.RotateAround(elkObj.transform.position, new Vector3(0, 1, 0),
                                 (RoleControl.Instance.rotateSpeed * RoleControl.Instance.rotateDir + RoleControl.Instance.leafAngle * leafRotateCoe) * Time.deltaTime);
                         }
                         else
                         {
-                            transform.RotateAround(elkClausObj.transform.position, new Vector3(0, 1, 0),
+                            transform.RotateAround(elkObj.transform.position, new Vector3(0, 1, 0),
                               (RoleControl.Instance.rotateSpeed *RoleControl.Instance.rotateDir- RoleControl.Instance.leafAngle*leafRotateCoe)* Time.deltaTime);
                         }
                     }

@@ -80,7 +80,7 @@ public class Seal : MonsterBase
             {
                 transform.tag = "Untagged";
                 TrackEntry trackEntry1 = skeletonAni.AnimationState.SetAnimation(0, "die", false);
-                trackEntry1.Complete += (trackEntry11) =>
+                trackEntry1.Complete += (entry) =>
                 {
                     sealControl.DeathFunc();
                 };
@@ -108,8 +108,8 @@ public class Seal : MonsterBase
             return;
         }
 
-        TrackEntry TrackEntry = skeletonAni.AnimationState.SetAnimation(0, "in", false);
-        TrackEntry.Complete += (trackEntry) =>
+        TrackEntry inEntry = skeletonAni.AnimationState.SetAnimation(0, "in", false);
+        inEntry.Complete += (trackEntry) =>
         {
            BloodStrip.gameObject.SetActive(false);
         };

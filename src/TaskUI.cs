@@ -42,10 +42,10 @@ public class TaskUI : UIBase
     // 刷新进度条百分比
     private void RefreshBarPercent(float percent)
     {
-        RectTransform ges = transform.Find("bar").GetComponent<RectTransform>();
+        RectTransform bar = transform.Find("bar").GetComponent<RectTransform>();
         // The width scales with the completed fraction. For example, 5 of 20 done on a 400-unit
         // bar gives 100. Height is kept.
-        ges.sizeDelta = new Vector2(percent * m_barRealWidth, ges.rect.height);
+        bar.sizeDelta = new Vector2(percent * m_barRealWidth, bar.rect.height);
     }
 
     // 获得有多少已完成的任务
@@ -54,11 +54,10 @@ public class TaskUI : UIBase
         int value = 0;
         for (int i = 0; i < Task_data.id.Length; i++)
         {
-            int targetNum = getTotalTargetNumber(i);
-            int curNum = Task_data.targetNum[i];
-            // targetNum holds the player's progress here and curNum holds the required amount. A
-            // task counts once progress reaches it.
-            if (targetNum >= curNum)
+            int curNum = getTotalTargetNumber(i);
+            int targetNum = Task_data.targetNum[i];
+            // A task counts once the player's progress reaches the required amount.
+            if (curNum >= targetNum)
             {
                 value++;
             }

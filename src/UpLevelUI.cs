@@ -62,8 +62,8 @@ public class UpLevelUI : UIBase
             GameObject obj = Instantiate(transform.Find("heart").gameObject, transform);
             if (i > PlayerManager._PlayerData.currentLive + Common.levelLife - 2)
             {
-                Image btnShake = obj.GetComponent<Image>();
-                btnShake.sprite = Resources.Load<Sprite>("MenuUI/heart2");
+                Image heartImage = obj.GetComponent<Image>();
+                heartImage.sprite = Resources.Load<Sprite>("MenuUI/heart2");
              
             }
             obj.transform.localPosition = trans.localPosition + Vector3.right * 60 * (i+1);
