@@ -19,7 +19,6 @@ public class ChristmasHouse : MonoBehaviour {
 
         Ani = transform.GetComponent<SkeletonAnimation>();
         Ani.AnimationState.SetAnimation(0, "eject_again", true);
-        SkeletonRenderer sk = (SkeletonRenderer)Ani;
         string attach = "house_dd";
         // awardIndex 0 to 3 picks the gift shown on the house. Any other value keeps "house_dd".
         switch (awardIndex)
@@ -37,7 +36,7 @@ public class ChristmasHouse : MonoBehaviour {
                 attach = "house_ys";
                 break;
         }
-        sk.separatorSlots[0].Skeleton.SetAttachment("house_ys", attach);
+        Ani.separatorSlots[0].Skeleton.SetAttachment("house_ys", attach);
 
 
 	}

@@ -92,7 +92,7 @@ public class DemonBoss : MonsterBase
         // Two units back along the parent's local Z, so the summon does not appear inside the
         // boss.
         creBigDemon.transform.localPosition = new Vector3(vec.x, vec.y, vec.z - 2);
-        creBigDemon.transform.GetComponent<BigDemon>().isGenerateBomb = true; ;
+        creBigDemon.transform.GetComponent<BigDemon>().isGenerateBomb = true;
 
         creBigDemon.transform.GetComponent<BigDemon>().isNeedFindTarget = false;
         //set flag of having created a big demon.
@@ -105,7 +105,7 @@ public class DemonBoss : MonsterBase
     void CreateDemon()
     {
 
-        //initial position of central white demon.
+        //offset of the first big demon from the boss.
         Vector3 pos;
         //init white demon.
         GameObject WhiDemonObj;
@@ -123,10 +123,9 @@ public class DemonBoss : MonsterBase
         GameObject bigDemon;
         bigDemon = Instantiate(bigDemonPre, transform.parent);
         bigDemon.name = "BigDemon";
-        pos = (dis);
         // For example, (-2.5, 0, 0) turned 60° about +Y gives about (-1.25, 0, 2.17). Turned about
         // -Y it gives (-1.25, 0, -2.17).
-        pos = Quaternion.AngleAxis(60, new Vector3(0, 1, 0)) * pos;
+        pos = Quaternion.AngleAxis(60, new Vector3(0, 1, 0)) * dis;
         bigDemon.transform.localPosition = transform.localPosition + pos;
         bigDemon.transform.GetComponent<BigDemon>().isNeedFindTarget = false;
 
@@ -135,9 +134,8 @@ public class DemonBoss : MonsterBase
         GameObject bigDemon2;
         bigDemon2 = Instantiate(bigDemonPre, transform.parent);
         bigDemon2.name = "BigDemon";
-        Vector3 pos2, dis2;
-        dis2 = (dis);
-        pos2 = Quaternion.AngleAxis(60, new Vector3(0, -1, 0)) * dis2;
+        Vector3 pos2;
+        pos2 = Quaternion.AngleAxis(60, new Vector3(0, -1, 0)) * dis;
         bigDemon2.transform.localPosition = transform.localPosition + pos2;
         bigDemon2.transform.GetComponent<BigDemon>().isNeedFindTarget = false;
         //init GameObject as big demon
@@ -156,8 +154,7 @@ public class DemonBoss : MonsterBase
         WhiDemonObj3 = Instantiate(DemonPre, transform.parent);
         WhiDemonObj3.name = "Demon";
         Vector3 pos3;
-        pos3 = (dis3);
-        pos3 = Quaternion.AngleAxis(60, new Vector3(0, -1, 0)) * pos3;
+        pos3 = Quaternion.AngleAxis(60, new Vector3(0, -1, 0)) * dis3;
         WhiDemonObj3.transform.localPosition = transform.localPosition + pos3;
         WhiDemonObj3.transform.GetComponent<Demon>().isNeedFindTarget = false;
         //init GameObject as whiteDemon
@@ -165,8 +162,7 @@ public class DemonBoss : MonsterBase
         WhiDemonObj4 = Instantiate(DemonPre, transform.parent);
         WhiDemonObj4.name = "Demon";
         Vector3 pos4;
-        pos4 = (dis3);
-        pos4 = Quaternion.AngleAxis(60, new Vector3(0, 1, 0)) * pos4;
+        pos4 = Quaternion.AngleAxis(60, new Vector3(0, 1, 0)) * dis3;
         WhiDemonObj4.transform.localPosition = transform.localPosition + pos4;
         WhiDemonObj4.transform.GetComponent<Demon>().isNeedFindTarget = false;
     }

@@ -196,7 +196,7 @@ public class Dwarf : MonsterBase
         {
             return;
         }
-        TrackEntry trackEntry = skeletonAni.AnimationState.SetAnimation(0, "hit", false);
+        skeletonAni.AnimationState.SetAnimation(0, "hit", false);
 
     }
 

@@ -15,7 +15,7 @@ public class IceBarrier : MonoBehaviour {
 
     public void beAttacked()
     {
-        TrackEntry entry = Ani.AnimationState.SetAnimation(0, "touch", false);
+        Ani.AnimationState.SetAnimation(0, "touch", false);
         // Clicks are blocked for the one-second touch animation, then the idle loop returns and
         // the shop opens.
         RoleControl.Instance.isCanClick = false;

@@ -49,7 +49,6 @@ public class Missile : MonoBehaviour
                 Transform trans = boss == null ? null : boss.transform;
                 if (trans != null)
                 {
-                    Vector3 dir = (trans.position - transform.position).normalized;
                     transform.Translate(new Vector3(0, 0, 1.0f) * Time.deltaTime * speed, Space.Self);
 
                     // Vector3.Angle is unsigned (0 to 180°), so the boss's side on X picks the
@@ -155,7 +154,6 @@ public class Missile : MonoBehaviour
                 dis = (hitColliders[i].transform.position - transform.position).magnitude;
                 if (dis <= 2.0f)
                 {
-                    Vector3 pos = transform.position;
                     if (hitColliders[i].transform.name == "SantaClaus")
                     {
                         hitColliders[i].transform.GetComponent<SantaClausControl>().beAttacked();

@@ -132,7 +132,6 @@ public class MonsterBase : MonoBehaviour
 
         if (isHaveKey)
         {
-            Vector3 tempV = transform.position;
             MusicManager.Instance.PlayMusicEff("openDoor");
             if (doorObj != null)
             {
@@ -303,7 +302,6 @@ public class MonsterBase : MonoBehaviour
         // and -1 when moving right.
         if (id == Monster_data.id[4])
         {
-            Vector3 tempV = transform.localScale;
             if (dir.x < 0)
             {
                 transform.localScale = new Vector3(1, 1, 1);
@@ -399,7 +397,7 @@ public class MonsterBase : MonoBehaviour
             moveTweenFun();
         };
         Vector3 dir = (transform.position - pos).normalized;
-        DG.Tweening.Tween t1 = transform.DOMove(transform.position + dir ,0.3f);
+        transform.DOMove(transform.position + dir ,0.3f);
 
         Invoke("delay", 0.3f);
 
@@ -458,7 +456,6 @@ public class MonsterBase : MonoBehaviour
 
         if (isHaveKey)
         {
-            Vector3 tempV = transform.position;
             MusicManager.Instance.PlayMusicEff("openDoor");
             if (doorObj != null)
             {

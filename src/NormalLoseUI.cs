@@ -37,7 +37,7 @@ public class NormalLoseUI : UIBase {
     {
         // Example: a distance of 50 out of 100 fills half the original width. Distances past the
         // total are clamped to a full bar.
-        float ratio = (float)m_currentDistance / (float)m_totalDistance;
+        float ratio = (float)m_currentDistance / m_totalDistance;
 
         ratio = ratio >= 1 ? 1 : ratio;
         Image image = transform.Find("bar").GetComponent<Image>();

@@ -32,7 +32,6 @@ public class NormalWinUI : UIBase
         // placed along this length.
         totalLength = transform.Find("startPoint1").transform.position.x - transform.Find("startPoint").transform.position.x;
         barBg = transform.Find("barBg").gameObject;
-        float barBgW = barBg.transform.GetComponent<RectTransform>().rect.width;
         m_originSize = transform.Find("barBg").GetComponent<RectTransform>().sizeDelta;
     }
 
@@ -64,7 +63,7 @@ public class NormalWinUI : UIBase
 
     void RefreshBar()
     {
-        float ratio = (float)m_curLevel / (float)m_totalLevel;
+        float ratio = (float)m_curLevel / m_totalLevel;
         ratio = ratio >= 1 ? 1 : ratio;
         Image image = transform.Find("bar").GetComponent<Image>();
         // The duration scales with progress. Level 12 of 24 gives a ratio of 0.5 and takes 2.5 s.

@@ -40,7 +40,7 @@ public class Plot : MonoBehaviour
     {
         for (int i = 0; i < 4 - unlockNum; i++)
         {
-            GameObject go = (GameObject)Instantiate(Resources.Load<GameObject>("Guide/cartoonLock"));
+            GameObject go = Instantiate(Resources.Load<GameObject>("Guide/cartoonLock"));
             go.transform.parent = lockContent;
             go.transform.localPosition = Vector3.zero;
         }

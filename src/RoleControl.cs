@@ -154,7 +154,7 @@ public class RoleControl : MonoBehaviour
                 {
                     elkForbidTra.gameObject.SetActive(true);
                     SpriteRenderer sprRen = elkForbidTra.GetComponent<SpriteRenderer>();
-                    Tween disappear = sprRen.DOFade(0, 1f)
+                    sprRen.DOFade(0, 1f)
                         .SetEase(Ease.InCirc).OnComplete(() =>
                         {
                             elkForbidTra.gameObject.SetActive(false);
@@ -165,7 +165,7 @@ public class RoleControl : MonoBehaviour
                 {
                     scForbidTra.gameObject.SetActive(true);
                     SpriteRenderer sprRen = scForbidTra.GetComponent<SpriteRenderer>();
-                    Tween disappear = sprRen.DOFade(0, 1f)
+                    sprRen.DOFade(0, 1f)
                         .SetEase(Ease.InCirc).OnComplete(() =>
                         {
                             scForbidTra.gameObject.SetActive(false);
@@ -221,8 +221,7 @@ public class RoleControl : MonoBehaviour
     public int GetCurLife()
     {
         // Lives are the saved lives plus those of the current level.
-        int hisLife =  Common.GetPlayerLive() + Common.levelLife;
-        return hisLife;
+        return Common.GetPlayerLive() + Common.levelLife;
     }
 
     /// <summary>
@@ -234,8 +233,7 @@ public class RoleControl : MonoBehaviour
         var endLine = GameObject.Find("FinishingLine").transform;
         float totalDis = (endLine.position - initPos).magnitude;
         float curProgress = (standRole.transform.position - initPos).magnitude;
-        int last = (int) ((curProgress / totalDis)*100);
-        return last;
+        return (int) ((curProgress / totalDis)*100);
     }
 
     private void Update()
@@ -828,7 +826,7 @@ public class RoleControl : MonoBehaviour
         bigTwn.SetEase(Ease.OutQuad)
             .OnComplete(() =>
             {
-                Tween smallTwn = standRole.transform.DOScale(new Vector3(1f*tempRotateDir, 1f, 1f), .2f)
+                standRole.transform.DOScale(new Vector3(1f*tempRotateDir, 1f, 1f), .2f)
                     .SetEase(Ease.InQuad)
                     .OnComplete(() =>
                     {

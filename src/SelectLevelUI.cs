@@ -23,7 +23,6 @@ public class SelectLevelUI : UIBase
     {
         GameObject obj = (GameObject)Instantiate(Resources.Load("UI/levelBtn"));
 
-        Vector3 pos = transform.localPosition;
         // Setting parent keeps the world transform, so the scale is reset to 1 under the content.
         obj.transform.parent = content;
         obj.transform.localScale = Vector3.one;

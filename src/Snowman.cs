@@ -173,7 +173,7 @@ public class Snowman : MonsterBase
         {
             return;
         }
-        TrackEntry track = skeletonAni.AnimationState.SetAnimation(0, "hit", false);
+        skeletonAni.AnimationState.SetAnimation(0, "hit", false);
 
     }
 

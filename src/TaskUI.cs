@@ -36,7 +36,7 @@ public class TaskUI : UIBase
         Text txt = transform.Find("progressText").GetComponent<Text>();
         txt.text = curValue + "/" + total;
 
-        RefreshBarPercent((float)curValue / (float)total);
+        RefreshBarPercent((float)curValue / total);
     }
 
     // 刷新进度条百分比

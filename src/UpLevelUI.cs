@@ -88,7 +88,7 @@ public class UpLevelUI : UIBase
     public void RefreshItems()
     {
         RefreshStarText();
-        Transform content = transform.Find("upLevelList/Viewport/Content").GetComponent<Transform>();
+        Transform content = transform.Find("upLevelList/Viewport/Content");
         foreach (Transform trans in content)
         {
             // 获取该物体的组件脚本

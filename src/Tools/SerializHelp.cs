@@ -39,8 +39,7 @@ namespace Tools
                 {
                     BinaryFormatter bf = new BinaryFormatter();
 
-                    var cion = bf.Deserialize(fs);
-                    return cion as T;
+                    return bf.Deserialize(fs) as T;
                 }
             }
             catch (Exception)
