@@ -9,9 +9,9 @@ public class NormalWinUI : UIBase
 {
     private Vector2 m_originSize;
     bool isShowRed;
-    int m_totalBossLevel = 4;
+    int m_totalBossLevel = Common.totalBossLevel;
     int m_curLevel = 1;
-    int m_totalLevel = 24;
+    int m_totalLevel = Common.totalLevel;
     private bool isHeadIcon;
 
     private bool isCanInterlude;
@@ -40,7 +40,7 @@ public class NormalWinUI : UIBase
         Debug.Log("OnShow");
         m_curLevel = PlayerManager._PlayerData.levelPosIndex;
 
-        // Progress is the current level out of a fixed 24.
+        // Progress is the current level out of all the levels.
         transform.Find("progressText").GetComponent<Text>().text = m_curLevel + "/" + m_totalLevel;
         transform.Find("bar").GetComponent<RectTransform>().sizeDelta = new Vector2(0, m_originSize.y);
         RefreshBar();

@@ -9,8 +9,8 @@ public class SelectLevelUI : UIBase
     {
         base.OnInit();
 
-        // This makes 24 buttons with ids 0 to 23, and each label shows id + 1.
-        for(int i = 0; i < 24; i++)
+        // This makes one button per level, with ids from 0, and each label shows id + 1.
+        for(int i = 0; i < Common.totalLevel; i++)
         {
             CreateLevel(i);
         }
