@@ -32,7 +32,7 @@ public class NormalWinUI : UIBase
         // placed along this length.
         totalLength = transform.Find("startPoint1").transform.position.x - transform.Find("startPoint").transform.position.x;
         barBg = transform.Find("barBg").gameObject;
-        m_originSize = transform.Find("barBg").GetComponent<RectTransform>().sizeDelta;
+        m_originSize = barBg.GetComponent<RectTransform>().sizeDelta;
     }
 
     public override void OnShow(object objParm = null)
